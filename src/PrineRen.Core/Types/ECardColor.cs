@@ -1,0 +1,8 @@
+namespace PrineRen
+{
+	enum ECardColor
+	{
+		Black,
+		Red
+	}
+}

@@ -1,0 +1,10 @@
+namespace PrineRen
+{
+	enum ECardLocation
+	{
+		Cell,
+		Foundation,
+		Pile,
+		Stock
+	}
+}

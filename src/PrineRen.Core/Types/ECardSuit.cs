@@ -1,0 +1,10 @@
+namespace PrineRen
+{
+	enum ECardSuit
+	{
+		C,
+		D,
+		H,
+		S
+	}
+}

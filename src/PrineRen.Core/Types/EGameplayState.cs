@@ -1,0 +1,10 @@
+namespace PrineRen
+{
+	enum EGameplayState
+	{
+		NoGame,
+		PopulatingPiles,
+		Playing,
+		Completing
+	}
+}
