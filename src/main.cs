@@ -22,7 +22,7 @@ namespace PrineRen
 			MyGraphicsDeviceManager.PreferredBackBufferWidth = 1280;
 			MyGraphicsDeviceManager.PreferredBackBufferHeight = 720;
 			MyGraphicsDeviceManager.SynchronizeWithVerticalRetrace = true;
-			IsFixedTimeStep = false;
+			IsFixedTimeStep = true;
 
 			Components.Add(new GamerServicesComponent(this));
 		}
@@ -34,7 +34,7 @@ namespace PrineRen
 			string EnglishLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 			Texts.LoadEnglish();
 
-			FramesPerSecond = GraphicsDevice.DisplayMode.RefreshRate;
+			FramesPerSecond = (int)Math.Round(1 / TargetElapsedTime.TotalSeconds);
 			if (FramesPerSecond == 0)
 			{
 				FramesPerSecond = 60;
@@ -95,7 +95,7 @@ namespace PrineRen
 					Globals.LoadBestTimes();
 					MediaPlayer.IsRepeating = false;
 					MediaPlayer.Play(Songs.Playlist[Songs.CurrentSongIndex]);
-					MediaPlayer.MediaStateChanged += new System.EventHandler(MediaStateChangedEventHandler);
+					MediaPlayer.MediaStateChanged += MediaStateChangedEventHandler;
 					IsFirstUpdate = false;
 				}
 

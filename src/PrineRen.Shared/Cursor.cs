@@ -18,6 +18,7 @@ namespace PrineRen
 
         public static void ResetAnimation()
         {
+            Cursor.AnimationAngle = 0;
         }
         public static void UpdateAnimation()
         {

@@ -184,7 +184,7 @@ namespace PrineRen
 
         private static void DrawCursor(SpriteBatch mySpriteBatch)
         {
-            if (Globals.Menu.CurrentMenu != EMenus.NoMenu ||
+            if (Globals.Menu.CurrentMenu != ECurrentMenu.None ||
                 GameplayState != EGameplayState.Playing)
                 return;
 
@@ -831,7 +831,7 @@ namespace PrineRen
                 }
             }
 
-            if (Globals.Menu.CurrentMenu == EMenus.NoMenu) {
+            if (Globals.Menu.CurrentMenu == ECurrentMenu.None) {
                 Sounds.PlayInvalidAction();
                 Input.SetAllPreviousMenuPressed();
                 Globals.Menu.LoadNoMovesMenu();
@@ -862,7 +862,7 @@ namespace PrineRen
                         isFinished = false;
                     }
                 }
-                if (isFinished && Globals.Menu.CurrentMenu == EMenus.NoMenu) {
+                if (isFinished && Globals.Menu.CurrentMenu == ECurrentMenu.None) {
                     Globals.Menu.LoadCongratulationsMenu();
                 }
             }
@@ -1063,7 +1063,7 @@ namespace PrineRen
                 ShowAcesFrames -= 1;
             }
 
-            if (Globals.Menu.CurrentMenu != EMenus.NoMenu) {
+            if (Globals.Menu.CurrentMenu != ECurrentMenu.None) {
                 // Don't update the game if the menu is displayed
                 return;
             }
