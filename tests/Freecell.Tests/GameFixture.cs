@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace PrineRen.Tests
