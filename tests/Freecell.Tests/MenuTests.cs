@@ -217,7 +217,8 @@ namespace PrineRen.Tests
             Songs.CurrentSongIndex = Songs.Playlist.Count - 1;
             MediaPlayer.Play(Songs.Playlist[Songs.CurrentSongIndex]);
             Stopwatch Clock = Stopwatch.StartNew();
-            while (MediaPlayer.Queue.ActiveSong != Songs.Playlist[0] && Clock.ElapsedMilliseconds < 10000)
+            while ((MediaPlayer.Queue.ActiveSong != Songs.Playlist[0] || MediaPlayer.State != MediaState.Playing)
+                && Clock.ElapsedMilliseconds < 10000)
                 Thread.Sleep(50);
             Assert.Same(Songs.Playlist[0], MediaPlayer.Queue.ActiveSong);
             Assert.Equal(0, Songs.CurrentSongIndex);
