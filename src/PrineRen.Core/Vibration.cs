@@ -13,6 +13,11 @@ namespace PrineRen
 		{
 			if (Globals.Options.VibrationEnabled == true)
 			{
+				if (FramesRemaining >= 0 && UsedPlayerIndex != Input.LastUsedPlayerIndex)
+				{
+					GamePad.SetVibration( UsedPlayerIndex, 0, 0 );
+				}
+
 				FramesRemaining = FramesLength;
 
 				UsedPlayerIndex = Input.LastUsedPlayerIndex;

@@ -1053,7 +1053,6 @@ namespace PrineRen
             // Remove completed
             foreach (CMovingCards movingCards in cardsToRemove) {
                 ListOfMovingCards.Remove(movingCards);
-                break;
             }
         }
 

@@ -22,7 +22,10 @@ namespace PrineRen.Tests
             Press(A);
             Assert.Equal(ECurrentMenu.None, Globals.Menu.CurrentMenu);
             for (int Frames = 0; Frames < 1000 && Gameplay.GameplayState != EGameplayState.Playing; Frames++)
+            {
                 Frame(None);
+                Assert.DoesNotContain(Gameplay.ListOfMovingCards, Moving => Moving.Finished);
+            }
             Assert.Equal(EGameplayState.Playing, Gameplay.GameplayState);
             Assert.Equal(new[] { 7, 7, 7, 7, 6, 6, 6, 6 }, Gameplay.Piles.Select(Pile => Pile.Count));
             Assert.Equal(52, Gameplay.Piles.SelectMany(Pile => Pile).Select(Card => Card.Suit + "" + Card.Number).Distinct().Count());

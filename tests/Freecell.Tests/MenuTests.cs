@@ -161,6 +161,10 @@ namespace PrineRen.Tests
             File.WriteAllText(SavedFile("BestTimes.dat"), "not a list of times");
             Globals.LoadBestTimes();
             Assert.Empty(Globals.BestTimes);
+            Globals.BestTimes.Add(new CBestTime { TimeTotalSeconds = 90, Gamertag = "Player One" });
+            Globals.SaveBestTimes();
+            Globals.LoadBestTimes();
+            Assert.Equal(90, Globals.BestTimes.Single().TimeTotalSeconds);
         }
 
         [Fact]

@@ -92,11 +92,12 @@ namespace PrineRen
                     MyStorageDevice.Device.OpenContainer(Texts.GameName))
                 {
                     FileName = Path.Combine(StorageContainer.Path, FileName);
-                    FileStream FileStream = File.Create(FileName);
-                    XmlSerializer XmlSerializer =
-                        new XmlSerializer(ObjectToSerialize.GetType());
-                    XmlSerializer.Serialize(FileStream, ObjectToSerialize);
-                    FileStream.Close();
+                    using (FileStream FileStream = File.Create(FileName))
+                    {
+                        XmlSerializer XmlSerializer =
+                            new XmlSerializer(ObjectToSerialize.GetType());
+                        XmlSerializer.Serialize(FileStream, ObjectToSerialize);
+                    }
                 }
             }
         }
@@ -115,11 +116,13 @@ namespace PrineRen
                     MyStorageDevice.Device.OpenContainer(Texts.GameName))
                 {
                     FileName = Path.Combine(StorageContainer.Path, FileName);
-                    FileStream FileStream = File.OpenRead(FileName);
-                    XmlSerializer XmlSerializer = new XmlSerializer(typeof(t));
-                    ObjectToDeserialize =
-                        (t)XmlSerializer.Deserialize(XmlReader.Create(FileStream));
-                    FileStream.Close();
+                    using (FileStream FileStream = File.OpenRead(FileName))
+                    using (XmlReader XmlReader = XmlReader.Create(FileStream))
+                    {
+                        XmlSerializer XmlSerializer = new XmlSerializer(typeof(t));
+                        ObjectToDeserialize =
+                            (t)XmlSerializer.Deserialize(XmlReader);
+                    }
                 }
             }
         }
