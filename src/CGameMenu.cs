@@ -78,7 +78,7 @@ namespace PrineRen
         // Aplica el movimiento que hay que hacerle a los elementos animados del menú.
         public void UpdateAnimation()
         {
-            AnimationAngle += System.Math.PI / 20;
+            AnimationAngle += Constants.AnimationAngleVelocity;
             if (AnimationAngle > System.Math.PI * 2)
                 AnimationAngle -= System.Math.PI * 2;
         }
@@ -275,7 +275,7 @@ namespace PrineRen
                                 if (Input.PreviousPressedState.MenuLeft != Input.PressedState.MenuLeft
                                     || (Input.PreviousPressedState.MenuLeft == Input.PressedState.MenuLeft && MenuWaitToRepeatKeyCounter == 0))
                                 {
-                                    MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuLeft != Input.PressedState.MenuLeft ? 25 : 5);
+                                    MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuLeft != Input.PressedState.MenuLeft ? Constants.MenuWaitToRepeatKeyLongPause : Constants.MenuWaitToRepeatKeyShortPause);
                                     if (SelectedIndex == 1 && Globals.Options.SoundVolumeBars > 0)
                                     {
                                         Globals.Options.SoundVolumeBars--;
@@ -294,13 +294,13 @@ namespace PrineRen
                                 if (Input.PreviousPressedState.MenuRight != Input.PressedState.MenuRight
                                     || (Input.PreviousPressedState.MenuRight == Input.PressedState.MenuRight && MenuWaitToRepeatKeyCounter == 0))
                                 {
-                                    MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuRight != Input.PressedState.MenuRight ? 25 : 5);
-                                    if (SelectedIndex == 1 && Globals.Options.SoundVolumeBars < 30)
+                                    MenuWaitToRepeatKeyCounter = (Input.PreviousPressedState.MenuRight != Input.PressedState.MenuRight ? Constants.MenuWaitToRepeatKeyLongPause : Constants.MenuWaitToRepeatKeyShortPause);
+                                    if (SelectedIndex == 1 && Globals.Options.SoundVolumeBars < Constants.TotalVolumeBars)
                                     {
                                         Globals.Options.SoundVolumeBars++;
                                         Sounds.MenuMove.Play();
                                     }
-                                    if (SelectedIndex == 2 && Globals.Options.MusicVolumeBars < 30)
+                                    if (SelectedIndex == 2 && Globals.Options.MusicVolumeBars < Constants.TotalVolumeBars)
                                     {
                                         Globals.Options.MusicVolumeBars++;
                                         Sounds.MenuMove.Play();
@@ -586,7 +586,7 @@ namespace PrineRen
                 PanelBlockY = 8;
 
             // Muestro el fondo del menú.
-            Rectangle PanelRectangle = new Rectangle((1280 - (PanelWidth + ThumbnailSeparation * 2)) / 2, Globals.Block2PixelY(PanelBlockY) - ThumbnailSeparation / 2, PanelWidth + ThumbnailSeparation * 2, PanelBlockHeight * ThumbnailSeparation + ThumbnailSeparation);
+            Rectangle PanelRectangle = new Rectangle((Constants.ScreenWidth - (PanelWidth + ThumbnailSeparation * 2)) / 2, Globals.Block2PixelY(PanelBlockY) - ThumbnailSeparation / 2, PanelWidth + ThumbnailSeparation * 2, PanelBlockHeight * ThumbnailSeparation + ThumbnailSeparation);
             MySpriteBatch.Draw(Textures.White, PanelRectangle, PanelColor);
 
             // Dibujo el título del juego.
@@ -594,7 +594,7 @@ namespace PrineRen
             {
                 if (!TitleY.HasValue)
                     TitleY = (PanelRectangle.Y - Textures.Title.Height) / 2;
-                MySpriteBatch.Draw(Textures.Title, new Vector2((1280 - Textures.Title.Width) / 2, TitleY.Value), Color.White);
+                MySpriteBatch.Draw(Textures.Title, new Vector2((Constants.ScreenWidth - Textures.Title.Width) / 2, TitleY.Value), Color.White);
 
             }
 
@@ -608,12 +608,12 @@ namespace PrineRen
                 if (MenuItems[i].Disabled)
                     TextColor = TextColorDisabled;
                 string strText = MenuItems[i].Text;
-                Vector2 DrawMenuTextCoordinates = new Vector2((1280 - Convert.ToInt32((i == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(strText).X)) / 2,
+                Vector2 DrawMenuTextCoordinates = new Vector2((Constants.ScreenWidth - Convert.ToInt32((i == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(strText).X)) / 2,
                     Globals.Block2PixelY(Block));
                 if (CurrentMenu == ECurrentMenu.Options)
                     DrawMenuTextCoordinates.X = (PanelRectangle.Left + ThumbnailSeparation);
                 if (i == SelectedIndex)
-                    DrawMenuTextCoordinates.X += (float)(Math.Sin(AnimationAngle) * 2);
+                    DrawMenuTextCoordinates.X += (float)(Math.Sin(AnimationAngle) * Constants.MenuAnimationRadius);
 
                 string str = MenuItems[i].Text;
                 if (i == SelectedIndex)
@@ -628,7 +628,7 @@ namespace PrineRen
                     if (i == 1 || i == 2)
                     {
                         int MediumLetterWidth = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
-                        for (int j = 1; j <= 30; j++)
+                        for (int j = 1; j <= Constants.TotalVolumeBars; j++)
                         {
                             Color MyColor;
                             if (i == 1)
@@ -676,7 +676,7 @@ namespace PrineRen
 
                 DrawStringWithShadow(MySpriteBatch, Texts.Gamertag, new Vector2(XGamertagColumnLeft, Globals.Block2PixelY(PanelBlockY)), MyColor);
                 DrawStringWithShadow(MySpriteBatch, Texts.TimeUsed, new Vector2(XUsedSecondsColumnRight, Globals.Block2PixelY(PanelBlockY)), MyColor);
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < Constants.MaxBestTimesCount; i++)
                 {
                     int Y = Globals.Block2PixelY(PanelBlockY + 1 + i);
                     int XGamertagRight = X1BlocksColumnCenter + BlockSize * 3;
@@ -1009,7 +1009,7 @@ namespace PrineRen
             if (resetSeletedIndex)
                 SelectedIndex = 0;
             LongestOptionWithValueStringWidth = GetLongestStringWidth(Texts.OptionsMenu_SoundVolume, Texts.OptionsMenu_MusicVolume, Texts.OptionsMenu_Vibration, Texts.OptionsMenu_CursorAnimation, Texts.OptionsMenu_AutomaticMoves);
-            PanelWidth = ThumbnailSeparation + LongestOptionWithValueStringWidth + (30 * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X));
+            PanelWidth = ThumbnailSeparation + LongestOptionWithValueStringWidth + (Constants.TotalVolumeBars * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X));
         }
 
         // Carga el menú de tiempos.
@@ -1018,7 +1018,7 @@ namespace PrineRen
             CurrentMenu = ECurrentMenu.BestTimes;
             MenuItems.Clear();
             PanelBlockHeight = 13;
-            PanelWidth = 40 * 16; // Para fijar el ancho grande aun cuando muestre menos de 10 grupos de tiempos.
+            PanelWidth = Constants.BlockSize * 16; // Para fijar el ancho grande aun cuando muestre menos de 10 grupos de tiempos.
         }
 
         // Carga el menú de ayuda de controles.

@@ -22,8 +22,8 @@ namespace PrineRen
         }
         public static void UpdateAnimation()
         {
-            Cursor.AnimationAngle += 0.15707963267948966;
-            if (Cursor.AnimationAngle > 6.283185307179586) Cursor.AnimationAngle -= 6.283185307179586;
+            Cursor.AnimationAngle += Constants.AnimationAngleVelocity;
+            if (Cursor.AnimationAngle > System.Math.PI * 2) Cursor.AnimationAngle -= System.Math.PI * 2;
         }
         public static void UpdateValidMovement()
         {
@@ -31,7 +31,7 @@ namespace PrineRen
         }
         public static bool IsEmptyPile(int pileIndex)
         {
-            return pileIndex < 0 || pileIndex > 7 || Gameplay.Piles[pileIndex].Count == 0;
+            return pileIndex < 0 || pileIndex > Constants.LastPileIndex || Gameplay.Piles[pileIndex].Count == 0;
         }
         public static void GoToCell(int cellIndex)
         {
@@ -61,7 +61,7 @@ namespace PrineRen
                 case ECardLocation.Cell: Cursor.GoToPile(Cursor.LocationIndex); break;
                 case ECardLocation.Foundation: Cursor.GoToPile(Cursor.LocationIndex + 4); break;
                 case ECardLocation.Pile:
-                    if (Cursor.LocationIndex <= 3) Cursor.GoToCell(Cursor.LocationIndex);
+                    if (Cursor.LocationIndex <= Constants.LastCellIndex) Cursor.GoToCell(Cursor.LocationIndex);
                     else if (Cursor.LocationIndex >= 4) Cursor.GoToFoundation(Cursor.LocationIndex - 4);
                     break;
             }
@@ -75,16 +75,16 @@ namespace PrineRen
             switch (Cursor.Location)
             {
                 case ECardLocation.Cell:
-                    if (Cursor.LocationIndex <= 0) Cursor.GoToFoundation(3);
+                    if (Cursor.LocationIndex <= 0) Cursor.GoToFoundation(Constants.LastFoundationIndex);
                     else Cursor.GoToCell(Cursor.LocationIndex - 1);
                     break;
                 case ECardLocation.Foundation:
-                    if (Cursor.LocationIndex <= 0) Cursor.GoToCell(3);
+                    if (Cursor.LocationIndex <= 0) Cursor.GoToCell(Constants.LastCellIndex);
                     else Cursor.GoToFoundation(Cursor.LocationIndex - 1);
                     break;
                 case ECardLocation.Pile:
                     int NewLocInd = Cursor.LocationIndex - 1;
-                    if (NewLocInd < 0) NewLocInd = 7;
+                    if (NewLocInd < 0) NewLocInd = Constants.LastPileIndex;
                     Cursor.GoToPile(NewLocInd);
                     break;
             }
@@ -94,16 +94,16 @@ namespace PrineRen
             switch (Cursor.Location)
             {
                 case ECardLocation.Cell:
-                    if (Cursor.LocationIndex >= 3) Cursor.GoToFoundation(0);
+                    if (Cursor.LocationIndex >= Constants.LastCellIndex) Cursor.GoToFoundation(0);
                     else Cursor.GoToCell(Cursor.LocationIndex + 1);
                     break;
                 case ECardLocation.Foundation:
-                    if (Cursor.LocationIndex >= 3) Cursor.GoToCell(0);
+                    if (Cursor.LocationIndex >= Constants.LastFoundationIndex) Cursor.GoToCell(0);
                     else Cursor.GoToFoundation(Cursor.LocationIndex + 1);
                     break;
                 case ECardLocation.Pile:
                     int NewLocInd = Cursor.LocationIndex + 1;
-                    if (NewLocInd > 7) NewLocInd = 0;
+                    if (NewLocInd > Constants.LastPileIndex) NewLocInd = 0;
                     Cursor.GoToPile(NewLocInd);
                     break;
             }

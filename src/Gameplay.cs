@@ -141,12 +141,12 @@ namespace PrineRen
 
         public static int GetPileX(int pileIndex)
         {
-            return 132 + pileIndex * 132;
+            return Constants.PilesX + pileIndex * (Constants.CardWidth + Constants.PileSeparation);
         }
 
         public static int GetFoundationX(int foundationIndex)
         {
-            return GetPileX(foundationIndex + 4) + (3 - foundationIndex) * 10;
+            return GetPileX(foundationIndex + 4) + (Constants.LastFoundationIndex - foundationIndex) * 10;
         }
 
         public static int GetCellX(int cellIndex)
@@ -156,12 +156,12 @@ namespace PrineRen
 
         public static int GetCardInPileY(int pileIndex, int cardIndex)
         {
-            int y = 60 + 124 + 20;
+            int y = Constants.PilesY;
             List<CGameCard> pile = Piles[pileIndex];
             int i;
             for (i = 0; i <= cardIndex; i++) {
                 if (i > 0) {
-                    y += 24;
+                    y += Constants.CardSeparation;
                 }
             }
             return y;
@@ -193,23 +193,23 @@ namespace PrineRen
 
             switch (Cursor.Location) {
             case ECardLocation.Cell:
-                x = GetCellX(Cursor.LocationIndex) + (92 - Textures.Cursor.Width) / 2;
+                x = GetCellX(Cursor.LocationIndex) + (Constants.CardWidth - Textures.Cursor.Width) / 2;
                 y = 122;
                 break;
 
             case ECardLocation.Foundation:
-                x = GetFoundationX(Cursor.LocationIndex) + (92 - Textures.Cursor.Width) / 2;
+                x = GetFoundationX(Cursor.LocationIndex) + (Constants.CardWidth - Textures.Cursor.Width) / 2;
                 y = 122;
                 break;
 
             case ECardLocation.Pile:
-                x = GetPileX(Cursor.LocationIndex) + (92 - Textures.Cursor.Width) / 2;
+                x = GetPileX(Cursor.LocationIndex) + (Constants.CardWidth - Textures.Cursor.Width) / 2;
                 y = GetLastCardInPileY(Cursor.LocationIndex) + 62;
                 break;
             }
 
             if (Globals.Options.CursorAnimationEnabled) {
-                y += (float)(Math.Sin(Cursor.AnimationAngle) * 5);
+                y += (float)(Math.Sin(Cursor.AnimationAngle) * Constants.CursorAnimationRadius);
             }
 
             var color = Cursor.ValidMovement ? new Color(255, 0, 0) : Color.White;
@@ -226,7 +226,7 @@ namespace PrineRen
             var color = ((object)card == (object)SelectedCards.LastOrDefault()) ? new Color(255, 150, 150) : Color.White;
             if (transparent)
                 color.A = 204; // 80%
-            mySpriteBatch.Draw(card.Image, new Rectangle(x, y, 92, 124), color);
+            mySpriteBatch.Draw(card.Image, new Rectangle(x, y, Constants.CardWidth, Constants.CardHeight), color);
         }
 
         public static void DrawStringMonospaced(SpriteBatch mySpriteBatch, SpriteFont font, string text, Vector2 position, int characterWidth, Color color)
@@ -264,7 +264,7 @@ namespace PrineRen
 
             string timeString = GetTimeStringFromFrames(TimeFrames);
 
-            Vector2 cardsLeftPosition = new Vector2(325, 660 - height + 10);
+            Vector2 cardsLeftPosition = new Vector2(Constants.ScoreboardX, 660 - height + 10);
             Vector2 timePosition = new Vector2(955 - characterWidth * timeString.Length - timeLenght, cardsLeftPosition.Y);
 
             // Shadow
@@ -286,47 +286,47 @@ namespace PrineRen
         private static void DrawCards(SpriteBatch mySpriteBatch)
         {
             if (Stock.Count > 0)
-                DrawCard(mySpriteBatch, Stock.Last(), 594, 536); // Draw the last card
+                DrawCard(mySpriteBatch, Stock.Last(), Constants.StockX, Constants.StockY); // Draw the last card
 
             int i;
-            for (i = 0; i <= 3; i++) {
+            for (i = 0; i <= Constants.LastFoundationIndex; i++) {
                 if (Foundations[i].Count > 0) {
-                    DrawCard(mySpriteBatch, Foundations[i][Foundations[i].Count - 1], GetFoundationX(i), 60); // Draw the last card
+                    DrawCard(mySpriteBatch, Foundations[i][Foundations[i].Count - 1], GetFoundationX(i), Constants.FoundationsY); // Draw the last card
                 } else {
-                    mySpriteBatch.Draw(Textures.Foundation, new Rectangle(GetFoundationX(i), 60, 92, 124), Color.White);
+                    mySpriteBatch.Draw(Textures.Foundation, new Rectangle(GetFoundationX(i), Constants.FoundationsY, Constants.CardWidth, Constants.CardHeight), Color.White);
                 }
             }
 
-            for (i = 0; i <= 3; i++) {
+            for (i = 0; i <= Constants.LastCellIndex; i++) {
                 if (Cells[i] == null) {
-                    mySpriteBatch.Draw(Textures.Foundation, new Rectangle(GetCellX(i), 60, 92, 124), Color.White);
+                    mySpriteBatch.Draw(Textures.Foundation, new Rectangle(GetCellX(i), Constants.CellsY, Constants.CardWidth, Constants.CardHeight), Color.White);
                 } else {
-                    DrawCard(mySpriteBatch, Cells[i], GetCellX(i), 60);
+                    DrawCard(mySpriteBatch, Cells[i], GetCellX(i), Constants.CellsY);
                 }
             }
 
             {
                 int j, ty, x;
-                for (i = 0; i <= 7; i++) {
+                for (i = 0; i <= Constants.LastPileIndex; i++) {
                     var pile = Piles[i];
-                    ty = 60 + 124 + 20;
+                    ty = Constants.PilesY;
                     x = GetPileX(i);
                     for (j = 0; j < pile.Count; j++) {
                         if (j > 0) {
-                            ty += 24; // Card active height
+                            ty += Constants.CardSeparation; // Card active height
                         }
 
-                        if (ShowAcesFrames <= 0 || pile[j].Number != 1) {
+                        if (ShowAcesFrames <= 0 || pile[j].Number != Constants.FirstCardRank) {
                             DrawCard(mySpriteBatch, pile[j], x, ty);
                         }
                     }
                     if (ShowAcesFrames > 0) {
-                        ty = 60 + 124 + 20;
+                        ty = Constants.PilesY;
                         for (j = 0; j < pile.Count; j++) {
                             if (j > 0) {
-                                ty += 24;
+                                ty += Constants.CardSeparation;
                             }
-                            if (pile[j].Number == 1) {
+                            if (pile[j].Number == Constants.FirstCardRank) {
                                 DrawCard(mySpriteBatch, pile[j], x, ty, true);
                             }
                         }
@@ -469,7 +469,7 @@ namespace PrineRen
 
             case ECardLocation.Foundation:
                 if (Foundations[Cursor.LocationIndex].Count == 0) {
-                    if (SelectedCards.Last().Number == 1) {
+                    if (SelectedCards.Last().Number == Constants.FirstCardRank) {
                         toMove.Add(SelectedCards.Last());
                     }
                 } else {
@@ -533,7 +533,7 @@ namespace PrineRen
 
             if (movingCard != null) {
                 // We found a movable card
-                for (int i = 0; i <= 3; i++) {
+                for (int i = 0; i <= Constants.LastCellIndex; i++) {
                     if (Cells[i] == null && IsLocked(ECardLocation.Cell, i) == false) {
                         // And we found an unlocked empty cell
                         var toMove = new List<CGameCard>();
@@ -562,9 +562,9 @@ namespace PrineRen
 
             if (movingCard != null) {
                 // We found a movable card
-                for (int i = 0; i <= 3; i++) {
+                for (int i = 0; i <= Constants.LastFoundationIndex; i++) {
                     List<CGameCard> foundationCards = Foundations[i];
-                    if (foundationCards.Count == 0 && movingCard.Number == 1 || foundationCards.Count > 0 && movingCard.Number == foundationCards.Last().Number + 1 && movingCard.Suit == foundationCards.Last().Suit) {
+                    if (foundationCards.Count == 0 && movingCard.Number == Constants.FirstCardRank || foundationCards.Count > 0 && movingCard.Number == foundationCards.Last().Number + 1 && movingCard.Suit == foundationCards.Last().Suit) {
                         // And we found the correct place
                         if (IsLocked(ECardLocation.Foundation, i) == false) {
                             // And the place is unlocked
@@ -587,7 +587,7 @@ namespace PrineRen
         public static void StartMovement(List<CGameCard> cardsToMove, ECardLocation destinationLocation, int destinationIndex, int? destinationCardIndexInInitialization, bool createUndo)
         {
             // Create a new moving cards object
-            AutomovingCounter = 30;
+            AutomovingCounter = Constants.AutoMovingIntervalFrames;
 
             if (createUndo) {
                 CreateUndo();
@@ -710,7 +710,7 @@ namespace PrineRen
             int i;
             foreach (CGameCard card in cardsToRemove) {
                 Stock.Remove(card);
-                for (i = 0; i <= 3; i++) {
+                for (i = 0; i <= Constants.LastCellIndex; i++) {
                     if ((object)Cells[i] == (object)card)
                         Cells[i] = null;
                 }
@@ -725,7 +725,7 @@ namespace PrineRen
             int i;
             int total = 0;
 
-            for (i = 0; i <= 3; i++) {
+            for (i = 0; i <= Constants.LastCellIndex; i++) {
                 total += (Cells[i] == null ? 0 : 1);
             }
             for (i = 0; i <= Foundations.GetUpperBound(0); i++) {
@@ -748,7 +748,7 @@ namespace PrineRen
             if (PopulatingPilesCounter >= PopulatingPilesCardIndex * PopulatingPilesCounterInterval) {
                 List<CGameCard> cardsToMove = new List<CGameCard>();
 
-                for (int i = 0; i <= 7; i++) {
+                for (int i = 0; i <= Constants.LastPileIndex; i++) {
                     if (Stock.Count - 1 - i >= 0) {
                         cardsToMove.Add(Stock[Stock.Count - 1 - i]);
                     }
@@ -784,7 +784,7 @@ namespace PrineRen
             int i;
 
             // If any card can be moved to the foundations, or an ace, then return true
-            if (card.Number == 1) {
+            if (card.Number == Constants.FirstCardRank) {
                 return true;
             }
 
@@ -857,8 +857,8 @@ namespace PrineRen
         {
             if (ListOfMovingCards.Count == 0) {
                 bool isFinished = true;
-                for (int i = 0; i <= 3; i++) {
-                    if (Foundations[i].Count <= 0 || Foundations[i].Last().Number != 13) {
+                for (int i = 0; i <= Constants.LastFoundationIndex; i++) {
+                    if (Foundations[i].Count <= 0 || Foundations[i].Last().Number != Constants.LastCardRank) {
                         isFinished = false;
                     }
                 }
@@ -909,7 +909,7 @@ namespace PrineRen
                 AutomovingCounter -= 1;
             }
             if (AutomovingCounter <= 0) {
-                for (int i = 0; i <= 3; i++) {
+                for (int i = 0; i <= Constants.LastFoundationIndex; i++) {
 
                     if (IsLocked(ECardLocation.Foundation, i) == false) {
 
@@ -919,7 +919,7 @@ namespace PrineRen
                         for (int j = 0; j <= Cells.GetUpperBound(0); j++) {
                             CGameCard card = Cells[j];
                             if (card != null) {
-                                if (lastFoundationCard == null && card.Number == 1 || lastFoundationCard != null && card.Suit == lastFoundationCard.Suit && card.Number == lastFoundationCard.Number + 1) {
+                                if (lastFoundationCard == null && card.Number == Constants.FirstCardRank || lastFoundationCard != null && card.Suit == lastFoundationCard.Suit && card.Number == lastFoundationCard.Number + 1) {
                                     if (IsLocked(ECardLocation.Cell, j) == false && IsCardNeccesary(card) == false) {
                                         var toMove = new List<CGameCard>();
                                         toMove.Add(card);
@@ -934,7 +934,7 @@ namespace PrineRen
                         for (int j = 0; j <= Piles.GetUpperBound(0); j++) {
                             CGameCard card = Piles[j].LastOrDefault();
                             if (card != null) {
-                                if (lastFoundationCard == null && card.Number == 1 || lastFoundationCard != null && card.Suit == lastFoundationCard.Suit && card.Number == lastFoundationCard.Number + 1) {
+                                if (lastFoundationCard == null && card.Number == Constants.FirstCardRank || lastFoundationCard != null && card.Suit == lastFoundationCard.Suit && card.Number == lastFoundationCard.Number + 1) {
                                     if (IsLocked(ECardLocation.Pile, j) == false && IsCardNeccesary(card) == false) {
                                         var toMove = new List<CGameCard>();
                                         toMove.Add(card);
@@ -969,18 +969,18 @@ namespace PrineRen
 
             // Left movement
             if (Input.PressedState.Left && (Input.PreviousPressedState.Left == false) || Input.PressedState.Left && (Input.PreviousPressedState.Left == true && WaitToRepeatCounter == 0)) {
-                WaitToRepeatCounter = Input.PreviousPressedState.Left ? 10 : 25;
+                WaitToRepeatCounter = Input.PreviousPressedState.Left ? Constants.WaitToRepeatKeyShortPause : Constants.WaitToRepeatKeyLongPause;
                 Cursor.MoveLeft();
             }
 
             // Right movement
             if (Input.PressedState.Right && (Input.PreviousPressedState.Right == false) || Input.PressedState.Right && (Input.PreviousPressedState.Right && WaitToRepeatCounter == 0)) {
-                WaitToRepeatCounter = Input.PreviousPressedState.Right ? 10 : 25;
+                WaitToRepeatCounter = Input.PreviousPressedState.Right ? Constants.WaitToRepeatKeyShortPause : Constants.WaitToRepeatKeyLongPause;
                 Cursor.MoveRight();
             }
 
             if (Input.PressedState.ShowAces) {
-                ShowAcesFrames = 30;
+                ShowAcesFrames = Constants.ShowAcesMinFrames;
             }
 
             if (Input.PressedState.Undo && (Input.PreviousPressedState.Undo == false)) {

@@ -31,12 +31,12 @@ namespace PrineRen
             {
                 Boolean AlreadyFound = false;
                 #region Determine Origin
-                for (int i = 0; i <= 3; i++)
+                for (int i = 0; i <= Constants.LastCellIndex; i++)
                 {
                     if (Gameplay.Cells[i] == cardsToMove.First())
                     {
                         this.OriginVector.X = Gameplay.GetCellX(i);
-                        this.OriginVector.Y = 60;
+                        this.OriginVector.Y = Constants.CellsY;
                         this.OriginLocation = ECardLocation.Cell;
                         AlreadyFound = true;
                         break;
@@ -44,7 +44,7 @@ namespace PrineRen
                 }
                 if (!AlreadyFound)
                 {
-                    for (int i = 0; i <= 7; i++)
+                    for (int i = 0; i <= Constants.LastPileIndex; i++)
                     {
                         List<CGameCard> CurrentPile = Gameplay.Piles[i];
                         if (CurrentPile.Count > 0)
@@ -69,27 +69,27 @@ namespace PrineRen
                 {
                     case ECardLocation.Cell:
                         this.DestinationVector.X = Gameplay.GetCellX(this.DestinationIndex);
-                        this.DestinationVector.Y = 60;
+                        this.DestinationVector.Y = Constants.CellsY;
                         break;
                     case ECardLocation.Foundation:
                         this.DestinationVector.X = Gameplay.GetFoundationX(this.DestinationIndex);
-                        this.DestinationVector.Y = 60;
+                        this.DestinationVector.Y = Constants.FoundationsY;
                         break;
                     case ECardLocation.Pile:
                         this.DestinationVector.X = Gameplay.GetPileX(this.DestinationIndex);
                         List<CGameCard> DestinationPile = Gameplay.Piles[destinationIndex];
-                        if (DestinationPile.Count == 0) this.DestinationVector.Y = 204;
-                        else this.DestinationVector.Y = Gameplay.GetCardInPileY(this.DestinationIndex, DestinationPile.Count - 1) + 24;
+                        if (DestinationPile.Count == 0) this.DestinationVector.Y = Constants.PilesY;
+                        else this.DestinationVector.Y = Gameplay.GetCardInPileY(this.DestinationIndex, DestinationPile.Count - 1) + Constants.CardSeparation;
                         break;
                 }
                 #endregion
             }
             else
             {
-                this.OriginVector.X = 594;
-                this.OriginVector.Y = 536;
+                this.OriginVector.X = Constants.StockX;
+                this.OriginVector.Y = Constants.StockY;
                 this.DestinationVector.X = Gameplay.GetPileX(this.DestinationIndex);
-                this.DestinationVector.Y = 204 + 24 * destinationCardIndexInInitialization.Value;
+                this.DestinationVector.Y = Constants.PilesY + Constants.CardSeparation * destinationCardIndexInInitialization.Value;
             }
             this.CurrentVector = this.OriginVector;
         }
@@ -110,7 +110,7 @@ namespace PrineRen
         {
             for (int i = 0; i <= this.CardsBeingMoved.Count - 1; i++)
             {
-                Gameplay.DrawCard(mySpriteBatch, this.CardsBeingMoved[i], Convert.ToInt32(this.CurrentVector.X), Convert.ToInt32(this.CurrentVector.Y) + i * 24);
+                Gameplay.DrawCard(mySpriteBatch, this.CardsBeingMoved[i], Convert.ToInt32(this.CurrentVector.X), Convert.ToInt32(this.CurrentVector.Y) + i * Constants.CardSeparation);
             }
         }
         private void FinishMovement()

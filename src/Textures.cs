@@ -81,15 +81,11 @@ namespace PrineRen
 
 			Gameplay.OriginalCards = new List<CGameCard>();
 			
-			Texture2D TempTexture;
-			CGameCard TempCard;
-			for(ECardSuit I = ECardSuit.C; (int)I <= 3; I++)
+			for(ECardSuit I = ECardSuit.C; I <= ECardSuit.S; I++)
 			{
-				for (int J = 1; J <= 13; J++)
+				for (int J = Constants.FirstCardRank; J <= Constants.LastCardRank; J++)
 				{
-					TempTexture = contentManager.Load<Texture2D>(I + J.ToString());
-					TempCard = new CGameCard(J, I, TempTexture);
-					Gameplay.OriginalCards.Add(TempCard);
+					Gameplay.OriginalCards.Add(new CGameCard(J, I, contentManager.Load<Texture2D>(I + J.ToString())));
 				}
 			}
 

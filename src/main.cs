@@ -19,8 +19,8 @@ namespace PrineRen
 			Globals.GameInstance = this;
 			MyGraphicsDeviceManager = new GraphicsDeviceManager(this);
 			Content.RootDirectory = "Content";
-			MyGraphicsDeviceManager.PreferredBackBufferWidth = 1280;
-			MyGraphicsDeviceManager.PreferredBackBufferHeight = 720;
+			MyGraphicsDeviceManager.PreferredBackBufferWidth = Constants.ScreenWidth;
+			MyGraphicsDeviceManager.PreferredBackBufferHeight = Constants.ScreenHeight;
 			MyGraphicsDeviceManager.SynchronizeWithVerticalRetrace = true;
 			IsFixedTimeStep = true;
 
