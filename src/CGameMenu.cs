@@ -615,11 +615,10 @@ namespace PrineRen
                 if (i == SelectedIndex)
                     DrawMenuTextCoordinates.X += (float)(Math.Sin(AnimationAngle) * Constants.MenuAnimationRadius);
 
-                string str = MenuItems[i].Text;
                 if (i == SelectedIndex)
-                    DrawStringWithShadowBold(MySpriteBatch, str, DrawMenuTextCoordinates, TextColor);
+                    DrawStringWithShadowBold(MySpriteBatch, strText, DrawMenuTextCoordinates, TextColor);
                 else
-                    DrawStringWithShadow(MySpriteBatch, str, DrawMenuTextCoordinates, TextColor);
+                    DrawStringWithShadow(MySpriteBatch, strText, DrawMenuTextCoordinates, TextColor);
 
                 // Si estoy en el menú de opciones, muestro los valores de las opciones.
                 if (CurrentMenu == ECurrentMenu.Options)
@@ -687,7 +686,7 @@ namespace PrineRen
                         string strGamertag = Globals.BestTimes[i].Gamertag;
                         if (strGamertag.Length > 20)
                             strGamertag = strGamertag.Substring(0, 20);
-                        TimeSpan Ts = TimeSpan.FromSeconds((double)Globals.BestTimes[i].TimeTotalSeconds);
+                        TimeSpan Ts = TimeSpan.FromSeconds(Globals.BestTimes[i].TimeTotalSeconds);
                         string strSeconds = Gameplay.GetTimeStringFromHoursMinutesSeconds(Ts.Hours, Ts.Minutes, Ts.Seconds);
                         DrawStringWithShadow(MySpriteBatch, strGamertag, new Vector2(XGamertagColumnLeft, Y), TextColor2);
                         DrawStringWithShadowMonospaced(MySpriteBatch, strSeconds, new Vector2(XUsedSecondsColumnRight + (UsedSeconds_Width - (strSeconds.Length * BlockSize)) / 2, Y), TextColor2, BlockSize);

@@ -157,7 +157,6 @@ namespace PrineRen
         public static int GetCardInPileY(int pileIndex, int cardIndex)
         {
             int y = Constants.PilesY;
-            List<CGameCard> pile = Piles[pileIndex];
             int i;
             for (i = 0; i <= cardIndex; i++) {
                 if (i > 0) {
@@ -223,7 +222,7 @@ namespace PrineRen
 
         public static void DrawCard(SpriteBatch mySpriteBatch, CGameCard card, int x, int y, bool transparent)
         {
-            var color = ((object)card == (object)SelectedCards.LastOrDefault()) ? new Color(255, 150, 150) : Color.White;
+            var color = (card == SelectedCards.LastOrDefault()) ? new Color(255, 150, 150) : Color.White;
             if (transparent)
                 color.A = 204; // 80%
             mySpriteBatch.Draw(card.Image, new Rectangle(x, y, Constants.CardWidth, Constants.CardHeight), color);
@@ -711,7 +710,7 @@ namespace PrineRen
             foreach (CGameCard card in cardsToRemove) {
                 Stock.Remove(card);
                 for (i = 0; i <= Constants.LastCellIndex; i++) {
-                    if ((object)Cells[i] == (object)card)
+                    if (Cells[i] == card)
                         Cells[i] = null;
                 }
                 foreach (var pile in Piles) {
@@ -758,8 +757,7 @@ namespace PrineRen
                 int Index = 0;
                 int RelativeIndex = cardsToMove.Count - 1;
                 while (Index <= cardsToMove.Count - 1) {
-                    List<CGameCard> threeTemporalList = new List<CGameCard>(new CGameCard[] { cardsToMove[Index] });
-                    StartMovement(threeTemporalList, ECardLocation.Pile, RelativeIndex, PopulatingPilesCardIndex, false);
+                    StartMovement(new List<CGameCard>(new CGameCard[] { cardsToMove[Index] }), ECardLocation.Pile, RelativeIndex, PopulatingPilesCardIndex, false);
 
                     Index += 1;
                     RelativeIndex -= 1;
@@ -1015,8 +1013,7 @@ namespace PrineRen
                     // See if a card can be moved to destination, if not, select destination cards
                     bool haveToAskIfMoveOnlyOne, failForEmptyPlaces;
                     int failForEmptyPlacesCards;
-                    bool OCMReturn = CheckMovement(out haveToAskIfMoveOnlyOne, out failForEmptyPlaces, out failForEmptyPlacesCards);
-                    if (OCMReturn) {
+                    if (CheckMovement(out haveToAskIfMoveOnlyOne, out failForEmptyPlaces, out failForEmptyPlacesCards)) {
                         if (haveToAskIfMoveOnlyOne) {
                             Input.SetAllPreviousMenuPressed();
                             Sounds.MenuSelect.Play();

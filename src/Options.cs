@@ -16,7 +16,7 @@ namespace PrineRen
             {
                 return Constants.SoundEffectBaseVolume * 
                     ((float)SoundVolumeBars /
-                    (float)Constants.TotalVolumeBars);
+                    Constants.TotalVolumeBars);
             }
         }
         public float MusicVolumeFactor
@@ -24,8 +24,8 @@ namespace PrineRen
             get
             {
                 return Constants.MediaPlayerBaseVolume *
-                    (float)MusicVolumeBars /
-                    (float)Constants.TotalVolumeBars;
+                    MusicVolumeBars /
+                    Constants.TotalVolumeBars;
             }
         }
         public bool VibrationEnabled = true;

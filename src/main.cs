@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Input;
 using System;
-using System.Globalization;
 using PrineRen;
 
 namespace PrineRen
@@ -31,7 +30,6 @@ namespace PrineRen
 		{
 			base.Initialize();
 
-			string EnglishLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
 			Texts.LoadEnglish();
 
 			FramesPerSecond = (int)Math.Round(1 / TargetElapsedTime.TotalSeconds);
@@ -87,7 +85,7 @@ namespace PrineRen
 
 			MyStorageDevice.Update();
 
-			if (!(MyStorageDevice.Device == null))
+			if (MyStorageDevice.Device != null)
 			{
 				if (IsFirstUpdate)
 				{
