@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using System.Runtime.CompilerServices;
 using System;
 namespace PrineRen
 {
@@ -11,24 +10,17 @@ namespace PrineRen
 		public bool Disabled;
 
 		public delegate void ExecuteEventHandler();
-		private ExecuteEventHandler m_ExecuteEvent;
-		public event ExecuteEventHandler ExecuteEvent
-		{
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { m_ExecuteEvent = (ExecuteEventHandler)System.Delegate.Combine(m_ExecuteEvent, value); }
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { m_ExecuteEvent = (ExecuteEventHandler)System.Delegate.Remove(m_ExecuteEvent, value); }
-		}
+		public event ExecuteEventHandler ExecuteEvent;
 
 		public void Execute()
 		{
 			if (Disabled == false)
 			{
-				if (m_ExecuteEvent != null)
+				if (ExecuteEvent != null)
 				{
 					CGameMenu.LastPlayingSound = Sounds.MenuSelect.CreateInstance();
 					CGameMenu.LastPlayingSound.Play();
-					m_ExecuteEvent();
+					ExecuteEvent();
 				}
 			}
 		}
@@ -41,7 +33,7 @@ namespace PrineRen
 
 			if (ExecuteMethod != null)
 			{
-				NewItem.m_ExecuteEvent += ExecuteMethod;
+				NewItem.ExecuteEvent += ExecuteMethod;
 			}
 			
 			return NewItem;
