@@ -102,8 +102,8 @@ namespace PrineRen
             }
         }
 
-        public static void DeserializeFromFile<t>(string FileName,
-            out t ObjectToDeserialize)
+        public static void DeserializeFromFile<T>(string FileName,
+            out T ObjectToDeserialize)
         {
             Globals.GameInstance.ResetElapsedTime();
             if (MyStorageDevice.Device == null)
@@ -119,9 +119,9 @@ namespace PrineRen
                     using (FileStream FileStream = File.OpenRead(FileName))
                     using (XmlReader XmlReader = XmlReader.Create(FileStream))
                     {
-                        XmlSerializer XmlSerializer = new XmlSerializer(typeof(t));
+                        XmlSerializer XmlSerializer = new XmlSerializer(typeof(T));
                         ObjectToDeserialize =
-                            (t)XmlSerializer.Deserialize(XmlReader);
+                            (T)XmlSerializer.Deserialize(XmlReader);
                     }
                 }
             }
